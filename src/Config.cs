@@ -4,8 +4,6 @@ using System.Collections;
 
 using Microsoft.Win32;
 
-using BelneVel.PlugInBase;
-using BelneVel.InstallTech.Properties;
 
 using System.Management;
 using System.Collections.Specialized;

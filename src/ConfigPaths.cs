@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Resources;
 using Microsoft.Win32;
 
-using BelneVel.InstallTech.Properties;
 using Syncfusion.Windows.Forms.Grid;
 
 namespace BelneVel.InstallTech

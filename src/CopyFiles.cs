@@ -111,7 +111,7 @@ namespace BelneVel.InstallTech
 
 			if (!SourceExist)
 			{
-				this.sourceNotValid = MessageHelper.SendInfo(Messages.SourceIsNotValid,new string[]{copySourceDir});
+				this.sourceNotValid = MessageHelper.SendInfo(Messages.SourceNotValid,new string[]{copySourceDir});
 				return false;
 			}
 
@@ -121,7 +121,7 @@ namespace BelneVel.InstallTech
 
 			if(!SourceValid)
 			{
-				this.sourceNotValid = MessageHelper.SendInfo(Messages.SourceIsNotValid, new string[]{copySourceDir});
+				this.sourceNotValid = MessageHelper.SendInfo(Messages.SourceNotValid, new string[]{copySourceDir});
 				return false;
 			}
 
@@ -148,7 +148,7 @@ namespace BelneVel.InstallTech
 			}
 			catch (IOException ee)
 			{
-				this.directoryFailedToCreate = MessageHelper.SendInfo(Messages.CreateTargetDirFails, new string[]{desinationDir, ee.ToString()});
+				this.directoryFailedToCreate = MessageHelper.SendInfo(Messages.DirectoryFailedToCreate, new string[]{desinationDir, ee.ToString()});
 				return false;
 			}
 
@@ -255,7 +255,7 @@ namespace BelneVel.InstallTech
 				// copyFileTime must already hold a message before the first refresh; it is never
 				// assigned a first value here.
 				this.copyFileTime.Remove();
-				this.copyFileTime = MessageHelper.SendState(Messages.CopyFileProgress,
+				this.copyFileTime = MessageHelper.SendState(Messages.CopyFilesInProgress,
 					new string[]{
 						time.ToString(CultureInfo.CurrentCulture)});
 				oldTimeParameter = time;
@@ -273,10 +273,10 @@ namespace BelneVel.InstallTech
 				}
 				catch(Exception ee)
 				{
-					this.directoryFailedToDelete = MessageHelper.SendInfo(Messages.DirectoryFailedToDelete, 
+					this.directoryFailedToDelete = MessageHelper.SendInfo(Messages.DeletingDirectoryFailed, 
 						new string[]{path,ee.ToString()});
 
-					this.pleaseDeleteDir = MessageHelper.SendInfo(Messages.PleaseDeleteDir,
+					this.pleaseDeleteDir = MessageHelper.SendInfo(Messages.PleaseCheckAndDeleteDir,
 						new string[]{path});
 					return false;
 				}	
@@ -308,7 +308,7 @@ namespace BelneVel.InstallTech
 				}
 				catch(IOException ee)
 				{
-					this.errorMoveDir = MessageHelper.SendInfo(Messages.ErrorMoveDir, 
+					this.errorMoveDir = MessageHelper.SendInfo(Messages.ErrorMoveDirectory, 
 						new string[]{sourcePath,destinationPath,ee.ToString()});
 					return false;
 				}
@@ -408,12 +408,12 @@ namespace BelneVel.InstallTech
 				}
 				else
 				{
-					MessageHelper.SendInfo(Messages.RegReadShortExe, new string[] {AutoStartDirectory});
+					MessageHelper.SendInfo(Messages.FailedToGetStartupPath, new string[] {AutoStartDirectory});
 				}
 			}
 			catch(Exception ee)
 			{
-				MessageHelper.SendInfo(Messages.RegReadShortExe, 
+				MessageHelper.SendInfo(Messages.FailedToGetStartupPath, 
 					new string[] {AutoStartDirectory, ee.ToString()});
 			}
 
@@ -430,7 +430,7 @@ namespace BelneVel.InstallTech
 
 				if(Shortcut == null)
 				{
-					MessageHelper.SendInfo(Messages.ShortcutCreatFailed, new string[]{setupExePath});
+					MessageHelper.SendInfo(Messages.FailedToCreateShortcut, new string[]{setupExePath});
 					return false;
 				}
 
@@ -454,7 +454,7 @@ namespace BelneVel.InstallTech
 			}
 			catch (Exception)
 			{
-				MessageHelper.SendInfo(Messages.ShortcutCreatFailed, new string[]{LinkName});
+				MessageHelper.SendInfo(Messages.FailedToCreateShortcut, new string[]{LinkName});
 				return false;
 			}
 			return true;

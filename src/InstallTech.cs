@@ -425,7 +425,7 @@ namespace BelneVel.InstallTech
 			{
 				// The answer index is the button position: 0 is Yes and 6 is No; the empty labels
 				// leave buttons 1 to 5 disabled.
-				dialogDataAreYouSureToDeinstall = MessageHelper.ShowDialog(Messages.AreYouSureToDeinstall, new string[] {"Yes", "", "", "","","","No"});
+				dialogDataAreYouSureToDeinstall = MessageHelper.ShowDialog(Messages.MessageDeinstallSW, new string[] {"Yes", "", "", "","","","No"});
 				this.dialogDataAreYouSureToDeinstall.Answered += new MessageEventHandler(OnAnswerStartUninstall);
 			}
 		}
@@ -443,7 +443,7 @@ namespace BelneVel.InstallTech
 			}
 			else 
 			{
-				this.dialogDataAreYouSureToInstall = MessageHelper.ShowDialog(Messages.AreYouSureToInstall, new string[] {"Yes", "", "", "","","","No"});
+				this.dialogDataAreYouSureToInstall = MessageHelper.ShowDialog(Messages.MessageInstallSW, new string[] {"Yes", "", "", "","","","No"});
 				this.dialogDataAreYouSureToInstall.Answered += new MessageEventHandler(OnAnswerStartInstall);
 			}
 		}
@@ -498,13 +498,13 @@ namespace BelneVel.InstallTech
 			{
 				string[] answers = new string[] {"Yes", "", "", "","","","No"};
 				this.dialogDataAreYouSureToInstallKrcUpd = MessageHelper.ShowDialog(
-					Messages.UpdateKrc4, answers, versionNr);
+					Messages.MessageInstallKrc, answers, versionNr);
 				this.dialogDataAreYouSureToInstallKrcUpd.Answered += 
 					new MessageEventHandler(OnAnswerStartUpdateDialog);
 			}
 			else
 			{
-				noKrcSoftware = MessageHelper.SendInfo(Messages.NoKrcSWAvailable,
+				noKrcSoftware = MessageHelper.SendInfo(Messages.NoKrcSoftware,
 					this.sourcePathKRCUPD);
 			}
 		}
@@ -565,7 +565,7 @@ namespace BelneVel.InstallTech
 				String destPath = verInfo.GetValue("CDCopyDir").ToString();
 				String localCopyPath = @"D:\KRC1_CD_Backup";
 				
-				copyFiles.copyFileTime = MessageHelper.SendState(Messages.CopyTime,"0");
+				copyFiles.copyFileTime = MessageHelper.SendState(Messages.CopyFilesInProgress,"0");
 				copyFiles.CountFiles(sourcePathKRCUPD);
 				bool result = copyFiles.AllProcesses(sourcePathKRCUPD,destPath, localCopyPath);
 				copyFiles.copyFileTime.Remove();
