@@ -97,8 +97,12 @@ namespace BelneVel.InstallTech
 		protected int CheckRunOnce()
 		{
 			string rsKeyPath = "SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce\\";
-			RegistryKey regKey = Registry.LocalMachine.OpenSubKey(rsKeyPath);
-			return regKey.ValueCount;
+			// Closed after the count, so that the next count reads what a setup or an option's
+			// library wrote meanwhile.
+			using (RegistryKey regKey = Registry.LocalMachine.OpenSubKey(rsKeyPath))
+			{
+				return regKey.ValueCount;
+			}
 		}
 	}
 }

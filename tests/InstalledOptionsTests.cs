@@ -1,5 +1,7 @@
 namespace BelneVel.InstallTech.Tests
 {
+	using System.IO;
+	using System.Linq;
 	using Xunit;
 
 	public class InstalledOptionsTests : TestPanel
@@ -21,6 +23,85 @@ namespace BelneVel.InstallTech.Tests
 			Assert.DoesNotContain(rows, row => row.StartsWith("Editor"));
 			Assert.Equal("skMain", this.PlugIn.SoftKeyBar);
 			Assert.Equal("InstallTech - Installed options", this.PlugIn.Text);
+		}
+
+		[Fact]
+		public void RefreshAndBackRebuildTheInstalledPageFromTheRegistry()
+		{
+			this.Start();
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Welder", "Name", "Welder", "Version", "2.0");
+			this.PlugIn.ExecuteCommand(Refresh);
+			Assert.Contains("Welder|2.0|Installed", Rows(this.Page<InstalledOpt>()));
+
+			this.PlugIn.ExecuteCommand(NewOption);
+			Assert.Equal("skInstall", this.PlugIn.SoftKeyBar);
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Painter", "Name", "Painter", "Version", "1");
+			this.PlugIn.ExecuteCommand(Back);
+			Assert.Equal("skMain", this.PlugIn.SoftKeyBar);
+			Assert.Contains("Painter|1|Installed", Rows(this.Page<InstalledOpt>()));
+		}
+
+		[Fact]
+		public void ALanguageChangeShowsTheNewTexts()
+		{
+			string texts = Path.Combine(this.Root, "texts");
+			Directory.CreateDirectory(texts);
+			File.Copy(Path.Combine(Bin, "InstallTech.texts"), Path.Combine(texts, "InstallTech.texts"));
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Sander", "Name", "Sander", "Version", "4");
+			this.StartWithTexts(texts);
+
+			File.WriteAllText(Path.Combine(texts, "InstallTech.texts"),
+				"InstallTech=Software-Optionen\nName=Bezeichnung\nInstalled=Installiert\nlblCaptionKrcUpd=KRC-Updatepfad\n");
+			this.Model.Language.Reload();
+			this.PlugIn.NewLanguage();
+
+			Assert.Equal("Software-Optionen (InstallTech)", this.PlugIn.Text);
+			InstalledOpt page = this.Page<InstalledOpt>();
+			Assert.Equal("Bezeichnung", page[0, 1].Text);
+			Assert.Contains("Sander|4|Installiert", Rows(page));
+			Assert.Contains("KRC-Updatepfad", Rows(this.Page<ConfigPaths>()));
+		}
+
+		[Fact]
+		public void UninstallYesRunsTheOptionLibraryAndMarksTheOptionPrepared()
+		{
+			string option = this.MakeFolder();
+			string library = Path.Combine(option, "Cutter.dll");
+			Run("gcc", "-shared -fPIC -o \"" + library + "\" \"" + Path.Combine(Bin, "option.c") + "\" -ldl");
+			AddRunOnceScript(option, "uninstall.sh");
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Cutter", "Name", "Cutter", "Version", "5.1", "DLL", library);
+			this.Start();
+			InstalledOpt page = this.Page<InstalledOpt>();
+			int runOnce = RunOnceCount();
+
+			SelectRow(page, "Cutter");
+			this.PlugIn.ExecuteCommand(Uninstall);
+			this.Answer("MessageDeinstallSW", 0);
+
+			WaitFor(() => Rows(page).Contains("Cutter|5.1|Uninstall prepared"));
+			Assert.Equal(runOnce + 1, RunOnceCount());
+			this.PlugIn.ExecuteCommand(Refresh);
+			Assert.Contains("Cutter|5.1|Uninstall prepared", Rows(page));
+			SelectRow(page, "Cutter");
+			this.PlugIn.ExecuteCommand(Uninstall);
+			Assert.Equal("TPAlreadySelToDeinstall", this.MessageKeys().Last());
+		}
+
+		[Fact]
+		public void UninstallIsRefusedForNoremoveAndAMissingLibrary()
+		{
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Base", "Name", "Base", "Version", "1", "Noremove", 1, "DLL", "/x.dll");
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Orphan", "Name", "Orphan", "Version", "1",
+				"DLL", Path.Combine(this.Root, "missing.dll"));
+			this.Start();
+			InstalledOpt page = this.Page<InstalledOpt>();
+
+			SelectRow(page, "Base");
+			this.PlugIn.ExecuteCommand(Uninstall);
+			SelectRow(page, "Orphan");
+			this.PlugIn.ExecuteCommand(Uninstall);
+
+			Assert.Equal(new[] { "TPNotAllowedToDeinstall", "DeinstallPathNotFound" }, this.MessageKeys());
 		}
 	}
 }

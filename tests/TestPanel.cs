@@ -2,6 +2,7 @@ namespace BelneVel.InstallTech.Tests
 {
 	using System;
 	using System.Collections;
+	using System.Diagnostics;
 	using System.IO;
 	using System.Linq;
 	using System.Threading;
@@ -48,10 +49,10 @@ namespace BelneVel.InstallTech.Tests
 
 		protected void Start(params object[] parameter)
 		{
-			this.Start(Bin, parameter);
+			this.StartWithTexts(Bin, parameter);
 		}
 
-		protected void Start(string textFolder, params object[] parameter)
+		protected void StartWithTexts(string textFolder, params object[] parameter)
 		{
 			this.Model = new PanelModel(textFolder);
 			this.PlugIn = new InstallTech(DispMode.Normal, CmdBarMode.Convers | CmdBarMode.Prog);
@@ -133,17 +134,41 @@ namespace BelneVel.InstallTech.Tests
 			new UserConfigSerializer().Serialize(module, config);
 		}
 
+		/// <summary>
+		/// A new folder with the files given as "path" (empty) or "path=content".
+		/// </summary>
 		protected string MakeFolder(params string[] files)
 		{
 			string folder = Path.Combine(this.Root, Guid.NewGuid().ToString("N").Substring(0, 8));
 			Directory.CreateDirectory(folder);
 			foreach (string file in files)
 			{
-				string path = Path.Combine(folder, file);
+				string[] nameContent = file.Split(new char[] { '=' }, 2);
+				string path = Path.Combine(folder, nameContent[0]);
 				Directory.CreateDirectory(Path.GetDirectoryName(path));
-				File.WriteAllText(path, string.Empty);
+				File.WriteAllText(path, nameContent.Length > 1 ? nameContent[1] : string.Empty);
 			}
 			return folder;
+		}
+
+		/// <summary>
+		/// Copies tests/runonce.sh into the folder under the name given, runnable.
+		/// </summary>
+		protected static string AddRunOnceScript(string folder, string name)
+		{
+			string script = Path.Combine(folder, name);
+			File.Copy(Path.Combine(Bin, "runonce.sh"), script);
+			Run("chmod", "+x \"" + script + "\"");
+			return script;
+		}
+
+		protected static void Run(string program, string arguments)
+		{
+			using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))
+			{
+				process.WaitForExit();
+				Xunit.Assert.Equal(0, process.ExitCode);
+			}
 		}
 	}
 }
