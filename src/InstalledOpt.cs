@@ -331,8 +331,9 @@ namespace BelneVel.InstallTech
 		public bool UninstallPathExists()
 		{
 			this.uninstRegPath = this.arrayListAllOptions[optionIndex].UninstPath;
-			FileInfo fi = new FileInfo(uninstRegPath); 
-			if (fi.Exists)
+			// File.Exists answers false for the empty path of an option without a DLL value, where
+			// FileInfo throws.
+			if (File.Exists(uninstRegPath))
 			{
 				return true;
 			}

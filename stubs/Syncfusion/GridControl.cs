@@ -11,7 +11,7 @@ namespace Syncfusion.Windows.Forms.Grid
 	using System.Windows.Forms;
 	using Syncfusion.Windows.Forms;
 
-	public class GridControlBase : ScrollableControl, ISupportInitialize
+	public class GridControlBase : Control, ISupportInitialize
 	{
 		private Dictionary<Point, GridStyleInfo> cells = new Dictionary<Point, GridStyleInfo>();
 		private int rowCount;
@@ -87,6 +87,11 @@ namespace Syncfusion.Windows.Forms.Grid
 		public GridScrollbarMode VScrollBehavior { get; set; }
 
 		public int DefaultRowHeight { get; set; }
+
+		/// <summary>
+		/// Set by the grid's users along with VScrollBehavior, which decides the scroll bar.
+		/// </summary>
+		protected bool VScroll { get; set; }
 
 		#endregion
 
