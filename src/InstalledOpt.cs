@@ -417,7 +417,9 @@ namespace BelneVel.InstallTech
 				this.grid[0,index+1].Text = this.GetLanguageString(this.allColumns[index]);
 			}
 
-			// Rewrites every row so that the state texts pick up the new language.
+			// Rewrites every row so that the state texts pick up the new language; CheckState
+			// compares with the new text too.
+			this.state = LanguageHelper.GetLanguageString("Installed");
 			this.AddOptions(this.arrayListAllOptions.Count());
 		}
 	}

@@ -60,14 +60,16 @@ namespace BelneVel.InstallTech.Tests
 			Assert.Equal("Bezeichnung", page[0, 1].Text);
 			Assert.Contains("Sander|4|Installiert", Rows(page));
 			Assert.Contains("KRC-Updatepfad", Rows(this.Page<ConfigPaths>()));
+			SelectRow(page, "Sander");
+			this.PlugIn.ExecuteCommand(Uninstall);
+			Assert.Equal("DeinstallPathNotFound", this.MessageKeys().Last());
 		}
 
 		[Fact]
 		public void UninstallYesRunsTheOptionLibraryAndMarksTheOptionPrepared()
 		{
 			string option = this.MakeFolder();
-			string library = Path.Combine(option, "Cutter.dll");
-			Run("gcc", "-shared -fPIC -o \"" + library + "\" \"" + Path.Combine(Bin, "option.c") + "\" -ldl");
+			string library = BuildOptionLibrary(option, "Cutter.dll");
 			AddRunOnceScript(option, "uninstall.sh");
 			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Cutter", "Name", "Cutter", "Version", "5.1", "DLL", library);
 			this.Start();
@@ -85,6 +87,23 @@ namespace BelneVel.InstallTech.Tests
 			SelectRow(page, "Cutter");
 			this.PlugIn.ExecuteCommand(Uninstall);
 			Assert.Equal("TPAlreadySelToDeinstall", this.MessageKeys().Last());
+		}
+
+		[Fact]
+		public void UninstallThatTakesTheOptionsEntryAwayRebuildsTheGridWithoutIt()
+		{
+			string option = this.MakeFolder("uninstall.sh=rm -r \"$MONO_REGISTRY_PATH/LocalMachine/software/landalia roboter gmbh/options/drill\"\n");
+			string library = BuildOptionLibrary(option, "Drill.dll");
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Options\Drill", "Name", "Drill", "Version", "3", "DLL", library);
+			this.Start();
+			InstalledOpt page = this.Page<InstalledOpt>();
+
+			SelectRow(page, "Drill");
+			this.PlugIn.ExecuteCommand(Uninstall);
+			this.Answer("MessageDeinstallSW", 0);
+
+			WaitFor(() => !Rows(page).Contains("Drill|3|Installed"));
+			Assert.DoesNotContain(Rows(page), row => row.StartsWith("Drill"));
 		}
 
 		[Fact]

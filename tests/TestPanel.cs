@@ -162,6 +162,16 @@ namespace BelneVel.InstallTech.Tests
 			return script;
 		}
 
+		/// <summary>
+		/// Builds tests/option.c into the folder: an option library that runs the folder's uninstall.sh.
+		/// </summary>
+		protected static string BuildOptionLibrary(string folder, string name)
+		{
+			string library = Path.Combine(folder, name);
+			Run("gcc", "-shared -fPIC -o \"" + library + "\" \"" + Path.Combine(Bin, "option.c") + "\" -ldl");
+			return library;
+		}
+
 		protected static void Run(string program, string arguments)
 		{
 			using (Process process = Process.Start(new ProcessStartInfo(program, arguments) { UseShellExecute = false }))

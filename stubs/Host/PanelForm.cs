@@ -26,7 +26,7 @@ namespace BelneVel.Panel
 		private Label startType = new Label();
 
 		/// <summary>
-		/// Creates the plug-in as the panel does, connects it and shows it with the command line's
+		/// Creates the plug-in as the panel does, connects it, puts it in the window and shows it with the command line's
 		/// parameters: none opens the installed page, "10" runs the KRC update check.
 		/// </summary>
 		[STAThread]
@@ -37,8 +37,8 @@ namespace BelneVel.Panel
 			PanelModel model = new PanelModel(folder);
 			BelneVel.InstallTech.InstallTech plugIn = new BelneVel.InstallTech.InstallTech(DispMode.Normal,
 				CmdBarMode.Convers | CmdBarMode.Prog);
-			PanelForm form = new PanelForm(model, plugIn, folder);
 			plugIn.Connect("InstallTech", model);
+			PanelForm form = new PanelForm(model, plugIn, folder);
 			plugIn.Show((object[])args);
 			Application.Run(form);
 		}
@@ -99,7 +99,7 @@ namespace BelneVel.Panel
 		{
 			this.softKeyBars = new Dictionary<string, List<KeyValuePair<short, string>>>();
 			List<KeyValuePair<short, string>> bar = null;
-			foreach (string line in File.ReadAllLines(Path.Combine(this.folder, this.plugIn.ModuleName ?? "InstallTech") + ".softkeys"))
+			foreach (string line in File.ReadAllLines(Path.Combine(this.folder, this.plugIn.ModuleName + ".softkeys")))
 			{
 				string text = line.Trim();
 				int separator = text.IndexOf('=');
