@@ -143,17 +143,6 @@ namespace BelneVel.KRCModel.Messages
 
 	public class MessageEventArgs : EventArgs
 	{
-		private int answer;
-
-		public MessageEventArgs(int answer)
-		{
-			this.answer = answer;
-		}
-
-		public int Answer
-		{
-			get { return this.answer; }
-		}
 	}
 
 	public class MessageData
@@ -188,11 +177,6 @@ namespace BelneVel.KRCModel.Messages
 		public string Key
 		{
 			get { return this.key; }
-		}
-
-		public string[] Parameter
-		{
-			get { return this.parameter; }
 		}
 
 		/// <summary>
@@ -254,7 +238,7 @@ namespace BelneVel.KRCModel.Messages
 			this.Remove();
 			if (this.Answered != null)
 			{
-				this.Answered(this, new MessageEventArgs(index));
+				this.Answered(this, new MessageEventArgs());
 			}
 		}
 	}

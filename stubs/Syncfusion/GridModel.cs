@@ -159,15 +159,12 @@ namespace Syncfusion.Windows.Forms.Grid
 
 	public class GridCurrentCellDeactivatedEventArgs : EventArgs
 	{
-		public GridCurrentCellDeactivatedEventArgs(int rowIndex, int colIndex)
+		public GridCurrentCellDeactivatedEventArgs(int rowIndex)
 		{
 			this.RowIndex = rowIndex;
-			this.ColIndex = colIndex;
 		}
 
 		public int RowIndex { get; private set; }
-
-		public int ColIndex { get; private set; }
 	}
 
 	#endregion
@@ -386,7 +383,7 @@ namespace Syncfusion.Windows.Forms.Grid
 			this.MoveFromActiveState = this.RowIndex >= 0;
 			if (this.RowIndex >= 0)
 			{
-				this.grid.OnCurrentCellDeactivated(new GridCurrentCellDeactivatedEventArgs(this.RowIndex, this.ColIndex));
+				this.grid.OnCurrentCellDeactivated(new GridCurrentCellDeactivatedEventArgs(this.RowIndex));
 			}
 			this.RowIndex = rowIndex;
 			this.ColIndex = colIndex;

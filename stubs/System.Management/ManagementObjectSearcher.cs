@@ -38,7 +38,6 @@ namespace System.Management
 				{
 					ManagementObject disk = new ManagementObject();
 					disk["Name"] = drive.Name;
-					disk["DriveType"] = (int)drive.DriveType;
 					found.Add(disk);
 				}
 			}
