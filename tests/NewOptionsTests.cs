@@ -56,7 +56,8 @@ namespace BelneVel.InstallTech.Tests
 			this.PlugIn.ExecuteCommand(NewOption);
 			this.PlugIn.ExecuteCommand(ConfigKey);
 			ConfigPaths page = this.Page<ConfigPaths>();
-			Assert.Equal(@"D:\LANDALIA_OPT\", Rows(page).Reverse().SkipWhile(row => row.Length == 0 || !row.StartsWith("D:")).First());
+			string[] defaults = Rows(page).TakeWhile(row => row.Length != 0).ToArray();
+			Assert.Equal(new[] { @"C:\KRC\UTIL\USERGROUP15\", @"D:\LANDALIA_OPT\" }, defaults.Skip(defaults.Length - 2));
 
 			page[1, 1].Text = option;
 			page[page.RowCount - 1, 1].Text = update;

@@ -189,28 +189,12 @@ namespace Syncfusion.Windows.Forms.Grid
 		}
 
 		/// <summary>
-		/// Empties the data cells; clearStyle takes their styles too, else only their texts.
+		/// Empties the data cells, their styles included; the plug-in only clears with clearStyle.
 		/// </summary>
 		public void Clear(bool clearStyle)
 		{
 			this.EndEdit();
-			lock (this.cells)
-			{
-				foreach (Point cell in new List<Point>(this.cells.Keys))
-				{
-					if (cell.X > 0 && cell.Y > 0)
-					{
-						if (clearStyle)
-						{
-							this.cells.Remove(cell);
-						}
-						else
-						{
-							this.cells[cell].Text = string.Empty;
-						}
-					}
-				}
-			}
+			this.RemoveCells(delegate(Point cell) { return cell.X > 0 && cell.Y > 0; });
 			this.Repaint();
 		}
 
