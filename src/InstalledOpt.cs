@@ -102,6 +102,7 @@ namespace BelneVel.InstallTech
 					}
 				}
 
+				winRegKey.Close();
 			}
 		}
 
@@ -142,7 +143,9 @@ namespace BelneVel.InstallTech
 						// send Name...
 						this.Fill( name, state, version, uninst, uninstPath );
 					}
+					newKey.Close();
 				}
+				regKey.Close();
 			}
 		}
 
@@ -189,7 +192,9 @@ namespace BelneVel.InstallTech
 						// Namen, Versionsnummer und Pfad senden ...
 						this.Fill( name, state, version, uninst, uninstPath );
 					}
+					newRegKey.Close();
 				}
+				regKey.Close();
 			}
 		}
 
