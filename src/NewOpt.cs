@@ -289,7 +289,7 @@ namespace BelneVel.InstallTech
 					if (runOnceCount < CheckRunOnce())
 					{
 						grid[currentRow, this.colNrCellPath].Text = LanguageHelper.GetLanguageString("InstallPrepared");					
-						SaveGridValues(this.grid.CurrentCell.RowIndex);
+						SaveGridValues(currentRow);
 					}
 				}
 			}

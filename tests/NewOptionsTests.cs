@@ -30,7 +30,8 @@ namespace BelneVel.InstallTech.Tests
 		{
 			string option = this.MakeFolder("Version.ini=[Version]\nOption=Plotter\nVersion=7\n");
 			AddRunOnceScript(option, "Setup.exe");
-			this.SaveConfig(null, option);
+			string other = this.MakeFolder("Setup.exe", "Version.ini=[Version]\nOption=Other\n");
+			this.SaveConfig(null, option, other);
 			this.Start();
 			this.PlugIn.ExecuteCommand(NewOption);
 			NewOpt page = this.Page<NewOpt>();
@@ -38,6 +39,7 @@ namespace BelneVel.InstallTech.Tests
 			SelectRow(page, "Plotter");
 			this.PlugIn.ExecuteCommand(Install);
 			this.Answer("MessageInstallSW", 0);
+			SelectRow(page, "Other");
 
 			WaitFor(() => Rows(page).Contains("Plotter|7|Install prepared"));
 			this.PlugIn.ExecuteCommand(Refresh);
