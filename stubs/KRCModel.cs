@@ -6,6 +6,7 @@ namespace BelneVel.KRCModel
 	using System;
 	using System.Collections;
 	using System.IO;
+	using System.Text.RegularExpressions;
 	using Microsoft.Win32;
 	using BelneVel.KRCModel.LogBook;
 	using BelneVel.KRCModel.Messages;
@@ -97,11 +98,14 @@ namespace BelneVel.KRCModel
 		}
 
 		/// <summary>
-		/// The text of the key with its parameters filled in for {0}, {1}, ...
+		/// The text of the key with its parameters filled in for {0}, {1}, ...; a placeholder with no
+		/// parameter given stays as it is.
 		/// </summary>
 		public string Format(string module, string key, string[] parameter)
 		{
-			return string.Format(this.GetLanguageString(module, key), parameter ?? new string[0]);
+			string[] values = parameter ?? new string[0];
+			return Regex.Replace(this.GetLanguageString(module, key), @"\{(\d+)\}",
+				match => int.Parse(match.Groups[1].Value) < values.Length ? values[int.Parse(match.Groups[1].Value)] : match.Value);
 		}
 
 		/// <summary>
