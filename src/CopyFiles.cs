@@ -73,19 +73,17 @@ namespace BelneVel.InstallTech
 		{
 			bool OperationResult;
 
+			if(!CheckSourceDirectory(sourcePath))
+			{
+				return false;
+			}
+
 			if(!MoveDirectory(destinationDirectory,newPath))
 			{
 				return false;
 			}
 
 			if(!CreateDirectory(destinationDirectory))
-			{
-				return false;
-			}
-
-			// The source is checked only after the old destination has already been moved away, so
-			// an invalid source leaves the destination empty.
-			if(!CheckSourceDirectory(sourcePath))
 			{
 				return false;
 			}
@@ -355,9 +353,8 @@ namespace BelneVel.InstallTech
 		}
 		
 		/// <summary>
-		/// The current autostart contents are parked in krclinks. desktop.ini is brought back into
-		/// the new empty folder, and only the setup shortcut is added. If the folder has no
-		/// desktop.ini, MoveFiles fails and no shortcut is created.
+		/// The current autostart contents are parked in krclinks. desktop.ini, where the folder had
+		/// one, is brought back into the new empty folder, and only the setup shortcut is added.
 		/// </summary>
 		protected bool PrepareShortcut()  
 		{
@@ -382,7 +379,7 @@ namespace BelneVel.InstallTech
 			string destinationPath = System.IO.Path.Combine(AutoStartDirectory, FileName);
 			string sourcePath = System.IO.Path.Combine(krcLinksPath, FileName);
 
-			if(!MoveFiles(destinationPath, sourcePath))
+			if(File.Exists(sourcePath) && !MoveFiles(destinationPath, sourcePath))
 			{
 				return false;
 			}

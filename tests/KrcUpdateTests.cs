@@ -47,6 +47,17 @@ namespace BelneVel.InstallTech.Tests
 			this.SaveConfig(this.MakeFolder("Setup.exe", "Setup.ins", "Version.ini=[Version]\nVersion=V8.7\n"));
 			this.Start("10");
 			Assert.Equal(new[] { "NoKrcSoftware" }, this.MessageKeys());
+
+			// Setup.ins gone between the question and Yes: the target keeps its contents.
+			string source = this.MakeFolder("Setup.exe", "Setup.ins", "Version.ini=[Version]\nName=KRC\n");
+			string target = this.MakeFolder("old.txt");
+			SetValues(@"SOFTWARE\LANDALIA Roboter GmbH\Version", "CDCopyDir", target);
+			this.SaveConfig(source);
+			this.Start("10");
+			File.Delete(Path.Combine(source, "Setup.ins"));
+			this.Answer("MessageInstallKrc", 0);
+			WaitFor(() => this.MessageKeys().Contains("SourceNotValid"));
+			Assert.True(File.Exists(Path.Combine(target, "old.txt")));
 		}
 	}
 }
