@@ -669,7 +669,7 @@ namespace BelneVel.InstallTech
 
 		public string GetLanguageString(string key)
 		{
-			return LanguageHelper.krcModel.Language.GetLanguageString(moduleName, key);
+			return LanguageHelper.GetLanguageString(key);
 		}
 	}
 

@@ -2,6 +2,8 @@ namespace BelneVel.InstallTech.Tests
 {
 	using System.IO;
 	using System.Linq;
+	using System.Reflection;
+	using BelneVel.PlugIn;
 	using Xunit;
 
 	public class InstalledOptionsTests : TestPanel
@@ -44,6 +46,13 @@ namespace BelneVel.InstallTech.Tests
 		[Fact]
 		public void ALanguageChangeShowsTheNewTexts()
 		{
+			// Before any plug-in is connected, a language change only renames the title.
+			typeof(InstallTech).Assembly.GetType("BelneVel.InstallTech.LanguageHelper")
+				.GetField("krcModel", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			InstallTech unconnected = new InstallTech(DispMode.Normal, CmdBarMode.Prog);
+			unconnected.NewLanguage();
+			Assert.Equal("InstallTech (InstallTech)", unconnected.Text);
+
 			string texts = Path.Combine(this.Root, "texts");
 			Directory.CreateDirectory(texts);
 			File.Copy(Path.Combine(Bin, "InstallTech.texts"), Path.Combine(texts, "InstallTech.texts"));
