@@ -214,14 +214,10 @@ namespace BelneVel.InstallTech
 
 		#region Keystroke and Mouse handling
 
-		// Overrides that prevent the grid from reacting on the keyboard/mouse
-		// Since we don't have editable cells, none of this is needed
-		protected override void OnResize(EventArgs e) {}
-		/// <summary>
-		/// Like OnResize above, this does not call the base method, so Resize and MouseUp events
-		/// are not raised by this grid.
-		/// </summary>
-		protected override void OnMouseUp(MouseEventArgs e) {}
+		// The base handling lays out the grid on a resize and ends the cell click, column resize
+		// and header drag that ControllerOptions allows on the mouse-up.
+		protected override void OnResize(EventArgs e) { base.OnResize(e); }
+		protected override void OnMouseUp(MouseEventArgs e) { base.OnMouseUp(e); }
 		#endregion
 	}
 }
