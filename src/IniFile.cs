@@ -76,7 +76,7 @@ namespace BelneVel.InstallTech
 			// Resize and read for real
 			b = new byte[charCount + 1]; 
 			charCount = GetPrivateProfileString(section, key, defVal, b, b.Length, Filename);
-			return Encoding.ASCII.GetString(b, 0, charCount); 
+			return Encoding.Default.GetString(b, 0, charCount); 
 		}
 
 		public string ReadString(string section, string key)
@@ -98,9 +98,9 @@ namespace BelneVel.InstallTech
 			{
 				byte[] b = new byte[MaxEntry]; 
 				GetPrivateProfileSectionNames(b, MaxEntry, Filename); 	
-				// The API returns names separated by nulls with a double null at the end. Trimming
-				// the null padding before splitting avoids empty entries.
-				return(new ArrayList(Encoding.ASCII.GetString(b).Trim('\0').Split('\0'))); 
+				// The API returns names separated by nulls with a double null at the end; an empty
+				// buffer gives an empty list.
+				return(new ArrayList(Encoding.Default.GetString(b).Trim('\0').Split(new char[] {'\0'}, StringSplitOptions.RemoveEmptyEntries))); 
 			} 
 			catch
 			{ 
@@ -117,7 +117,7 @@ namespace BelneVel.InstallTech
 				// A null key makes the API return all key names of the section in the same
 				// null-separated form.
 				GetPrivateProfileString(section, null, "", b, MaxEntry, Filename); 
-				return(new ArrayList(Encoding.ASCII.GetString(b).Trim('\0').Split('\0'))); 		
+				return(new ArrayList(Encoding.Default.GetString(b).Trim('\0').Split(new char[] {'\0'}, StringSplitOptions.RemoveEmptyEntries))); 		
 			} 
 			catch
 			{ 
