@@ -29,7 +29,7 @@ namespace BelneVel.InstallTech
 
 		/// <summary>
 		/// The handler keeps NewPath in step with the user's selection. StopFileWatcher removes the
-		/// handler but leaves FileSysWatcherActive set.
+		/// handler and clears FileSysWatcherActive.
 		/// </summary>
 		internal void ActivateFileWatcher()
 		{
@@ -57,6 +57,7 @@ namespace BelneVel.InstallTech
 		internal void StopFileWatcher()
 		{
 			this.dirViewCtrl.PathChanged -= new DirViewCtrl.PathChangedEventHandler(this.OnPathChanged);
+			this.dirViewCtrl.FileSysWatcherActive = false;
 		}
 
 		internal string NewPath
