@@ -86,15 +86,17 @@ namespace BelneVel.InstallTech
 		{
 			// DriveType 5 selects CD/DVD drives; Name holds the drive letter with a colon, such as
 			// "E:".
-			ManagementObjectSearcher searcher = new ManagementObjectSearcher(
-				"SELECT * FROM Win32_LogicalDisk WHERE DriveType=5");
-
-			StringCollection driveNames = new StringCollection (); 
-			foreach (ManagementObject mo in searcher.Get())
-			{ 
-				driveNames.Add(mo["Name"].ToString());
-			} 
-			return driveNames; 
+			using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(
+				"SELECT * FROM Win32_LogicalDisk WHERE DriveType=5"))
+			using (ManagementObjectCollection drives = searcher.Get())
+			{
+				StringCollection driveNames = new StringCollection (); 
+				foreach (ManagementObject mo in drives)
+				{ 
+					driveNames.Add(mo["Name"].ToString());
+				} 
+				return driveNames; 
+			}
 		}
 		#endregion
 

@@ -401,7 +401,9 @@ namespace BelneVel.InstallTech
 				{ 
 					// The all-users startup folder, taken from the Explorer Shell Folders key.
 					// ToString throws if the value is absent; the catch below handles that case.
-					AutoStartDirectory = reg.GetValue("Common Startup").ToString(); 
+					object commonStartup = reg.GetValue("Common Startup");
+					reg.Close();
+					AutoStartDirectory = commonStartup.ToString(); 
 				}
 				else
 				{

@@ -563,6 +563,7 @@ namespace BelneVel.InstallTech
 			if (verInfo != null)
 			{
 				String destPath = verInfo.GetValue("CDCopyDir").ToString();
+				verInfo.Close();
 				String localCopyPath = @"D:\KRC1_CD_Backup";
 				
 				copyFiles.copyFileTime = MessageHelper.SendState(Messages.CopyFilesInProgress,"0");

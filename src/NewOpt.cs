@@ -308,7 +308,9 @@ namespace BelneVel.InstallTech
 
 			if (ps.HasExited == true)
 			{
-				return ps.ExitCode;
+				int exitCode = ps.ExitCode;
+				ps.Close();
+				return exitCode;
 			}
 			else
 			{

@@ -10,7 +10,7 @@ namespace System.Management
 	/// <summary>
 	/// Runs a query over Win32_LogicalDisk, optionally restricted by DriveType.
 	/// </summary>
-	public class ManagementObjectSearcher
+	public class ManagementObjectSearcher : System.ComponentModel.Component
 	{
 		private string queryString;
 
@@ -45,7 +45,7 @@ namespace System.Management
 		}
 	}
 
-	public class ManagementObjectCollection : IEnumerable
+	public class ManagementObjectCollection : IEnumerable, IDisposable
 	{
 		private ArrayList items;
 
@@ -57,6 +57,14 @@ namespace System.Management
 		public IEnumerator GetEnumerator()
 		{
 			return this.items.GetEnumerator();
+		}
+
+		/// <summary>
+		/// The objects hold no WMI connection here, so they are only let go.
+		/// </summary>
+		public void Dispose()
+		{
+			this.items.Clear();
 		}
 	}
 
