@@ -65,7 +65,8 @@ namespace BelneVel.InstallTech
 		}
 
 		/// <summary>
-		/// The old destination is first moved aside to newPath, then recreated empty and filled.
+		/// Once the source is found valid, the old destination is moved aside to newPath, then
+		/// recreated empty and filled.
 		/// newPath is deleted only after a full copy, so on any earlier failure the previous
 		/// contents remain under newPath.
 		/// </summary>
