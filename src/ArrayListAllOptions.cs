@@ -16,7 +16,7 @@ namespace BelneVel.InstallTech
 		}
 
 		/// <summary>
-		/// This returns true when the name is already present, despite the name of the method.
+		/// True when an option of that name is already in the list.
 		/// </summary>
 		internal bool CheckIfOptionIsAvailable(string optionName)
 		{

@@ -19,11 +19,11 @@ namespace BelneVel.InstallTech
 
 		private	int	counter;
 		private	int	copyCounter;
-		private	int	oldTimeParameter;
+		private	int	oldPercent;
 
 		private IRobot              robot;
 		private string              setupExePath;
-		internal MessageData		copyFileTime;
+		internal MessageData		copyProgressMessage;
 
 		//______________________________________
 		// Messages
@@ -131,11 +131,11 @@ namespace BelneVel.InstallTech
 		/// Any existing directory is deleted with all its contents, so the result is always a fresh
 		/// empty directory.
 		/// </summary>
-		private bool CreateDirectory(string desinationDir)
+		private bool CreateDirectory(string destinationDir)
 		{
-			if (Directory.Exists(desinationDir))
+			if (Directory.Exists(destinationDir))
 			{
-				if (!DeleteDirectory(desinationDir))
+				if (!DeleteDirectory(destinationDir))
 				{
 					return false;
 				}
@@ -143,11 +143,11 @@ namespace BelneVel.InstallTech
 
 			try
 			{
-				Directory.CreateDirectory(desinationDir);
+				Directory.CreateDirectory(destinationDir);
 			}
 			catch (IOException ee)
 			{
-				this.directoryFailedToCreate = MessageHelper.SendInfo(Messages.DirectoryFailedToCreate, new string[]{desinationDir, ee.ToString()});
+				this.directoryFailedToCreate = MessageHelper.SendInfo(Messages.DirectoryFailedToCreate, new string[]{destinationDir, ee.ToString()});
 				return false;
 			}
 
@@ -248,16 +248,16 @@ namespace BelneVel.InstallTech
 			// This is a percentage. For example, 37 of 120 items gives 3700/120 = 30. The message
 			// is replaced only when the value rises by more than 1 point, which limits message
 			// churn.
-			int time = (copyCounter * 100)/counter;
-			if(time > oldTimeParameter + 1)
+			int percent = (copyCounter * 100)/counter;
+			if(percent > oldPercent + 1)
 			{
-				// copyFileTime must already hold a message before the first refresh; it is never
+				// copyProgressMessage must already hold a message before the first refresh; it is never
 				// assigned a first value here.
-				this.copyFileTime.Remove();
-				this.copyFileTime = MessageHelper.SendState(Messages.CopyFilesInProgress,
+				this.copyProgressMessage.Remove();
+				this.copyProgressMessage = MessageHelper.SendState(Messages.CopyFilesInProgress,
 					new string[]{
-						time.ToString(CultureInfo.CurrentCulture)});
-				oldTimeParameter = time;
+						percent.ToString(CultureInfo.CurrentCulture)});
+				oldPercent = percent;
 			}
 		}
 

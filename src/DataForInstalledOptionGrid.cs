@@ -12,7 +12,7 @@ namespace BelneVel.InstallTech
 	{
 		private string fileName;
 		private string version;
-		private string path;
+		private string state;
 		private bool uninst;
 		private string uninstPath;
 
@@ -43,17 +43,17 @@ namespace BelneVel.InstallTech
 		}
 
 		/// <summary>
-		/// This holds the displayed state text, not a path, as filled by InstalledOpt.Fill.
+		/// The displayed state text, as filled by InstalledOpt.Fill.
 		/// </summary>
-		public string Path
+		public string State
 		{
 			get
 			{
-				return this.path;
+				return this.state;
 			}
 			set
 			{
-				this.path = value;
+				this.state = value;
 			}
 		}
 

@@ -40,7 +40,7 @@ namespace BelneVel.InstallTech
 			skRefresh = 70,
 			OK = 80,
 			CancelConf = 90,
-			test = 81
+			skBrowse = 81
 		}
 
 		/// <summary>
@@ -116,7 +116,7 @@ namespace BelneVel.InstallTech
 				new CommandItem((short)MP.skBack,new CommandItem.CommandDelegate(Back)),
 				new CommandItem((short)MP.skConfig,new CommandItem.CommandDelegate(Config)),
 				new CommandItem((short)MP.skRefresh, new CommandItem.CommandDelegate(Refresh)),
-				new CommandItem((short)MP.test, new CommandItem.CommandDelegate(FolderBrowser))});
+				new CommandItem((short)MP.skBrowse, new CommandItem.CommandDelegate(FolderBrowser))});
 		}
 
 
@@ -566,10 +566,10 @@ namespace BelneVel.InstallTech
 				verInfo.Close();
 				String localCopyPath = @"D:\KRC1_CD_Backup";
 				
-				copyFiles.copyFileTime = MessageHelper.SendState(Messages.CopyFilesInProgress,"0");
+				copyFiles.copyProgressMessage = MessageHelper.SendState(Messages.CopyFilesInProgress,"0");
 				copyFiles.CountFiles(sourcePathKRCUPD);
 				bool result = copyFiles.AllProcesses(sourcePathKRCUPD,destPath, localCopyPath);
-				copyFiles.copyFileTime.Remove();
+				copyFiles.copyProgressMessage.Remove();
 
 				if (result)
 				{	
@@ -605,8 +605,8 @@ namespace BelneVel.InstallTech
 					break;
 
 				case 0://Yes
-					StartUninstall sthStarter = new StartUninstall(DeinstallOpt);
-					sthStarter.BeginInvoke(null,null);
+					StartUninstall starter = new StartUninstall(DeinstallOpt);
+					starter.BeginInvoke(null,null);
 					break;
 			}
 			this.dialogDataAreYouSureToDeinstall = null;
@@ -637,8 +637,8 @@ namespace BelneVel.InstallTech
 					break;
 
 				case 0://Yes
-					StartInstall sthStarter = new StartInstall(InstallOpt);
-					sthStarter.BeginInvoke(null,null);
+					StartInstall starter = new StartInstall(InstallOpt);
+					starter.BeginInvoke(null,null);
 					break;
 			}
 			this.dialogDataAreYouSureToInstall = null;

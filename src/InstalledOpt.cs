@@ -74,9 +74,9 @@ namespace BelneVel.InstallTech
 			this.SearchSecurityUpdates("SOFTWARE\\Microsoft\\Windows NT\\CurrentVersion");
 		}
 
-		private void SearchSecurityUpdates(string winRegPaths)
+		private void SearchSecurityUpdates(string winRegPath)
 		{
-			RegistryKey winRegKey = this.OpenRegistryKey(winRegPaths);
+			RegistryKey winRegKey = this.OpenRegistryKey(winRegPath);
 			if(winRegKey != null)
 			{
 				string value = (string)winRegKey.GetValue("LANDALIA_SUP");
@@ -93,10 +93,10 @@ namespace BelneVel.InstallTech
 					// Wenn ein Security Update installiert wird, welches von einer
 					// installierten Software nicht unterstützt wird, muss bei der Uninstintallation
 					// trotzdem angezeigt werden welche Supports installiert wurden
-					bool isOptionNotAvailable = arrayListAllOptions.CheckIfOptionIsAvailable(fileName);
+					bool isOptionAvailable = arrayListAllOptions.CheckIfOptionIsAvailable(fileName);
 					// The support entry from LANDALIA_SUP is added only if no option of that name
 					// was already listed, which avoids duplicate rows.
-					if(!isOptionNotAvailable)
+					if(!isOptionAvailable)
 					{
 						this.Fill(fileName, state, version, false, string.Empty);
 					}
@@ -227,9 +227,9 @@ namespace BelneVel.InstallTech
 			dataForInstalledOptionGrid = new DataForInstalledOptionGrid();
 
 			dataForInstalledOptionGrid.FileName = name;
-			// The stored Path is the translated "Installed" text, not a file path. The state
+			// The stored state is the translated "Installed" text of the field; the state
 			// parameter is not used.
-			dataForInstalledOptionGrid.Path = this.state;
+			dataForInstalledOptionGrid.State = this.state;
 			dataForInstalledOptionGrid.Version = version;
 			dataForInstalledOptionGrid.Uninst = uninst;
 			dataForInstalledOptionGrid.UninstPath = uninstPath;
@@ -325,8 +325,8 @@ namespace BelneVel.InstallTech
 		public bool CheckState()
 		{
 			int row = base.grid.CurrentCell.RowIndex;
-			string choosenState = base.grid[row, colNrState].Text;
-			if(choosenState != this.state)
+			string chosenState = base.grid[row, colNrState].Text;
+			if(chosenState != this.state)
 			{
 				return false;
 			}
