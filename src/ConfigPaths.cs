@@ -8,7 +8,7 @@ using Syncfusion.Windows.Forms.Grid;
 namespace BelneVel.InstallTech
 {
 	/// <summary>
-	/// The List of Xml-files in the current OptionPath
+	/// The editable list of option paths and the KRC update path
 	/// </summary>
 	public class ConfigPaths : ListViewBase
 	{
@@ -187,7 +187,7 @@ namespace BelneVel.InstallTech
 					// Row 0 is the column header, so it yields an empty path.
 					if (this.CurrentCell.RowIndex > 0)
 					{
-						retval = (grid[this.CurrentCell.RowIndex, 1].Text).Trim();
+						retval = (grid[this.CurrentCell.RowIndex, colNrCellPath].Text).Trim();
 					}
 					return retval;
 				}
@@ -199,8 +199,8 @@ namespace BelneVel.InstallTech
 				{
 					if (grid.ColCount > 0 && grid.RowCount > 0)
 					{
-						grid[currRow, 1].Text = newPath;
-						grid.CurrentCell.MoveTo(currRow, 1);
+						grid[currRow, colNrCellPath].Text = newPath;
+						grid.CurrentCell.MoveTo(currRow, colNrCellPath);
 						grid.Select();
 					}
 				}
