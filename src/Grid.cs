@@ -147,13 +147,12 @@ namespace BelneVel.InstallTech
 			// changes that behaviour.
 			if (this.RefreshCurrentCellBehavior == GridRefreshCurrentCellBehavior.RefreshRow)	return;
 
-			GridControlBase grid = this;
 			GridCurrentCell currentCell = this.CurrentCell;
 
 			// A move that stays in the same row needs no repaint of the old row.
 			if (!(currentCell.IsInMoveTo && currentCell.MoveToRowIndex == currentCell.MoveFromRowIndex))
 			{
-				grid.RefreshRange(GridRangeInfo.Row(e.RowIndex), GridRangeOptions.MergeAllSpannedCells);
+				this.RefreshRange(GridRangeInfo.Row(e.RowIndex), GridRangeOptions.MergeAllSpannedCells);
 			}
 		}
 
@@ -161,24 +160,21 @@ namespace BelneVel.InstallTech
 		{
 			if (this.RefreshCurrentCellBehavior == GridRefreshCurrentCellBehavior.RefreshRow)	return;
 
-			GridControlBase grid = this;
 			GridCurrentCell currentCell = this.CurrentCell;
 
 			if (!(currentCell.IsInMoveTo && currentCell.MoveToRowIndex == currentCell.MoveFromRowIndex && currentCell.MoveFromActiveState))
 			{
-				grid.RefreshRange(GridRangeInfo.Row(currentCell.RowIndex), GridRangeOptions.MergeAllSpannedCells);
+				this.RefreshRange(GridRangeInfo.Row(currentCell.RowIndex), GridRangeOptions.MergeAllSpannedCells);
 			}
 		}
 		//---------------
 		private void gridControl_PrepareViewStyleInfo(object sender, GridPrepareViewStyleInfoEventArgs e)
 		{
-			GridControlBase grid = this;
-
 			GridCurrentCell cell = this.CurrentCell;
 			// Highlights every data cell in the current cell's row, leaving the header row and
 			// header column alone.
-			if ((e.RowIndex > grid.Model.Rows.HeaderCount
-				&& e.ColIndex > grid.Model.Cols.HeaderCount)
+			if ((e.RowIndex > this.Model.Rows.HeaderCount
+				&& e.ColIndex > this.Model.Cols.HeaderCount)
 				&& cell.HasCurrentCellAt(e.RowIndex))
 			{
 				// use standard selection color
@@ -203,7 +199,7 @@ namespace BelneVel.InstallTech
 			// column 250.
 			if (e.Index == this.Model.ColCount)
 			{
-				// fill the last row to the right edge of grid
+				// fill the last column to the right edge of grid
 				e.Size = ClientSize.Width - this.Model.ColWidths.GetTotal(1, this.Model.ColCount - 1);
 				e.Handled = true;
 			}

@@ -132,11 +132,9 @@ namespace BelneVel.InstallTech
 		/// </summary>
 		private void AddOptionToArrayList(string optionPath)
 		{
-			versionNo = string.Empty; 
 			versionNo = ReadInVersionIni(optionPath, "Version");
 			
-			string optionName=string.Empty;
-			optionName = ReadInVersionIni(optionPath, "Option");
+			string optionName = ReadInVersionIni(optionPath, "Option");
 
 			if (optionName.Trim().Length == 0)
 			{
@@ -148,7 +146,7 @@ namespace BelneVel.InstallTech
 				try 
 				{
 					FileInfo fileInfo = new FileInfo (optionPath);
-					optionName = fileInfo.Name.ToString();
+					optionName = fileInfo.Name;
 				}
 				catch (NotSupportedException) 
 				{
