@@ -251,8 +251,8 @@ namespace BelneVel.InstallTech
 			int percent = (copyCounter * 100)/counter;
 			if(percent > oldPercent + 1)
 			{
-				// copyProgressMessage must already hold a message before the first refresh; it is never
-				// assigned a first value here.
+				// copyProgressMessage must already hold a message before the first refresh; it is
+				// never assigned a first value here.
 				this.copyProgressMessage.Remove();
 				this.copyProgressMessage = MessageHelper.SendState(Messages.CopyFilesInProgress,
 					new string[]{
